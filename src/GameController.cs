@@ -189,6 +189,7 @@ public class GameController : MonoBehaviour {
         }
 
         highlightedCollider = null;
+        resetUndoMove();
         txtScore.text = score.ToString();
         // Minutes and seconds with two digits each, e.g. 125.7 s gives "02:05".
         txtTime.text = string.Format("{0:00}:{1:00}", (int)(gameTime / 60f), (int)(gameTime % 60f));
@@ -212,6 +213,7 @@ public class GameController : MonoBehaviour {
 
             winDialogText.text = string.Format(LanguageManager.Instance.GetTextValue("you_win"), score, txtTime.text);
             winDialog.SetActive(true);
+            StartCoroutine(SoundManager.Instance.PlayGameOver(SoundManager.Instance.soundCardDrop, SoundManager.Instance.soundGameWin));
 
             btnWinOk.gameObject.SetActive(true);
             btnUndo.gameObject.SetActive(false);
@@ -1004,7 +1006,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	// For undo button - move cards back program logic - oposite to dragging and dropping
-	private void undoMove()
+	public void undoMove()
 	{
 		// Nothing to undo after a reset or when no move has been recorded.
 		if(undoCards == null || undoSlotNow == null || undoSlotBefore == null)
@@ -1150,7 +1152,7 @@ public class GameController : MonoBehaviour {
     public void loadGameFromSerializedObject()
     {
         // Mode is restored before the board, so loaded dock cards follow the saved draw mode.
-        mode = DataController.PlayerData.getGameMode();
+        SetGameMode(DataController.PlayerData.getGameMode());
         score = DataController.PlayerData.getScore();
         gameTime = DataController.PlayerData.getGameTime();
         int[] dockCards = DataController.PlayerData.getDockCards();
