@@ -255,6 +255,7 @@ public class GameTests
     {
         GameController game = Play.NewGame();
         Play.SetBoard(game, new[] { new[] { 0 } }, score: 30);
+        Play.Drag(Play.Top(game.slots[0]), game.saves[0].transform.position);
         Player.Key(KeyCode.Escape);
         Play.Frames(2);
         Assert.True(Play.Shown("GameMenuScreen"));
@@ -263,6 +264,7 @@ public class GameTests
         Assert.True(Play.Shown("Board"));
         Assert.Equal(24, game.dockClosed.transform.childCount);
         Assert.Equal("0", game.txtScore.text);
+        Assert.Equal("undo inactive", game.btnUndo.GetComponent<UnityEngine.UI.Image>().sprite.name);
         Player.Key(KeyCode.Escape);
         Play.Frames(2);
         Player.Key(KeyCode.Escape);
@@ -277,9 +279,11 @@ public class GameTests
         GameController game = Play.Start(folder);
         Play.Press("Play");
         Play.Press("Mode1");
-        Play.SetBoard(game, new[] { new[] { ~5, 20 }, new[] { 12 } }, new[] { new[] { 0 } }, new[] { 1, 2 }, new[] { 3 },
+        Play.SetBoard(game, new[] { new[] { ~5, 20 }, new[] { 12 }, new[] { ~9 } }, new[] { new[] { 0 } }, new[] { 1, 2 }, new[] { 3 },
             GameController.GameMode.Mode3, 35, 70f);
         Play.Click(game.dockClosed.transform.position);
+        Play.Click(Play.Top(game.slots[2]));
+        Play.Frames(900);
         string board = Snapshot(game);
         Play.Press("Pause");
         Play.Press("MainMenu");
@@ -288,8 +292,8 @@ public class GameTests
         Play.Press("Play");
         Play.Press("Yes");
         Assert.Equal(board, Snapshot(game));
-        Assert.Equal("35", game.txtScore.text);
-        Assert.Equal("01:10", game.txtTime.text);
+        Assert.Equal("40", game.txtScore.text);
+        Assert.Equal("01:41", game.txtTime.text);
         Assert.Equal(GameController.GameMode.Mode3, game.mode);
         Assert.Equal("closed deck, no second pass", game.dockClosedBg.GetComponent<SpriteRenderer>().sprite.name);
     }
