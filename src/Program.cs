@@ -167,11 +167,11 @@ public static class Program
     /// </summary>
     private static void SetField(object target, string field, object value)
     {
-        System.Type type = target.GetType();
-        while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
+        FieldInfo info = null;
+        for (System.Type type = target.GetType(); info == null; type = type.BaseType)
         {
-            type = type.BaseType;
+            info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         }
-        type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        info.SetValue(target, value);
     }
 }

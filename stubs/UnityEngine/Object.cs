@@ -91,10 +91,7 @@ namespace UnityEngine
             T component = new T();
             component.gameObject = this;
             components.Add(component);
-            if (Player.scene.Contains(this))
-            {
-                Player.Awaken(new[] { this });
-            }
+            Player.Awaken(new[] { this });
             return component;
         }
 
@@ -112,9 +109,9 @@ namespace UnityEngine
 
         internal void Remove()
         {
-            foreach (GameObject o in Tree().ToList())
+            SetActive(false);
+            foreach (GameObject o in Tree())
             {
-                o.SetActive(false);
                 Player.scene.Remove(o);
             }
             transform.parent = null;
