@@ -10,6 +10,8 @@ public class CardModel : MonoBehaviour
   public AnimationCurve scaleCurve;
 
   private SpriteRenderer spriteRenderer;
+  private IEnumerator flip;
+  private IEnumerator flipAndMove;
 
   /// <summary>
   /// Metodo che toggla la faccia della carta.
@@ -41,16 +43,18 @@ public class CardModel : MonoBehaviour
     /// </summary>
     public void FlipCard()
     {
-      StopCoroutine(Flip(spriteRenderer.sprite == cardBack));
-      StartCoroutine(Flip(spriteRenderer.sprite == cardBack));
+      if(flip != null) StopCoroutine(flip);
+      flip = Flip(spriteRenderer.sprite == cardBack);
+      StartCoroutine(flip);
     }
 
     /// <summary>
     /// Metodo che effettua il flip della carta per il drag.
     /// </summary>
     public void FlipCardAndMove(Vector3 toPos){
-      StopCoroutine(FlipAndMove(toPos));
-      StartCoroutine(FlipAndMove(toPos));
+      if(flipAndMove != null) StopCoroutine(flipAndMove);
+      flipAndMove = FlipAndMove(toPos);
+      StartCoroutine(flipAndMove);
     }
 
   
@@ -91,7 +95,7 @@ public class CardModel : MonoBehaviour
         Vector3 localScale = transform.localScale;
         localScale.x = scaleX;
         transform.localScale = localScale;
-        endPos.x = basePos.x + (scaleTime * distance);
+        endPos.x = basePos.x + (Mathf.Min(scaleTime, 1f) * distance);
         if(scaleTime >= 0.4){
           ToggleCardFace(showFace);
           endPos.z = toPos.z;

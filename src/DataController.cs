@@ -14,7 +14,7 @@ public static class DataController
         if (File.Exists(Application.persistentDataPath + "/sound.gd"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/sound.gd", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/sound.gd", FileMode.Open);
             SoundData = (SoundData)bf.Deserialize(file);
             file.Close();
         }
@@ -49,7 +49,7 @@ public static class DataController
         if (File.Exists(Application.persistentDataPath + "/player.gd"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/player.gd", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/player.gd", FileMode.Open);
             PlayerData = (PlayerData)bf.Deserialize(file);
             file.Close();
         }

@@ -976,11 +976,15 @@ public class GameController : MonoBehaviour {
 	private void createUndoMove(Transform[] cards, GameObject slotNow, GameObject slotBefore)
 	{
 		int score = 0;
-		// Undo takes back points only for a move into a save from a non-save. Save-to-save moves
-		// score nothing.
+		// Undo takes back the points of a move into a save from a non-save, and gives back those
+		// lost by a move out of a save. Save-to-save moves score nothing.
 		if(isObjectOneOfSaves(slotNow) && !isObjectOneOfSaves(slotBefore))
 		{
 			score = SCORE_SAFE_CARD;
+		}
+		else if(isObjectOneOfSaves(slotBefore) && !isObjectOneOfSaves(slotNow))
+		{
+			score = -SCORE_SAFE_CARD;
 		}
 		
 		// Only one move is stored. A new move replaces it, so undo is one step deep.

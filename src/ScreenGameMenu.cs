@@ -61,11 +61,12 @@ public class ScreenGameMenu : Screen
     }
 
     /// <summary>
-    /// Back goes to the main menu directly and skips the store and save that OnMainMenuClicked
-    /// performs.
+    /// Back stores and saves the game as OnMainMenuClicked does, then goes to the main menu.
     /// </summary>
     protected override void OnBackPressed()
     {
+          game.GetComponent<GameController>().storeGameToSerializedObject();
+          DataController.SavePlayer();
           manager.changeScreen(ScreenManager.ScreenType.Menu);
     }
 

@@ -270,6 +270,7 @@ public class GameTests
         Player.Key(KeyCode.Escape);
         Play.Frames(2);
         Assert.True(Play.Shown("MenuScreen"));
+        Assert.True(DataController.ExistPlayer());
     }
 
     [Fact]

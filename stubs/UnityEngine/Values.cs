@@ -124,6 +124,11 @@ namespace UnityEngine
         {
             return Math.Abs(value);
         }
+
+        public static float Min(float a, float b)
+        {
+            return Math.Min(a, b);
+        }
     }
 
     public static class Debug
