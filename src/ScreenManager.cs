@@ -22,7 +22,6 @@ public class ScreenManager : MonoBehaviour
     private Screen[] screens = null; //To list down all the screen
     private Screen activeScreenObject = null; //To record the current screen and aply for switching screen
 
-    [HideInInspector]
     private void Awake()
     {
         // Data is loaded only when nothing is in memory yet, so state that is already loaded is

@@ -223,9 +223,4 @@ namespace UnityEngine
     public sealed class SerializeField : Attribute
     {
     }
-
-    [AttributeUsage(AttributeTargets.All)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
 }
