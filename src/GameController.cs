@@ -139,7 +139,7 @@ public class GameController : MonoBehaviour {
 		// Baseline Y for the first card in a column: the top edge of the slot collider minus half
 		// a card height, so the first card's top edge lines up with the top of the slot. Later
 		// cards step down from here by cardOffsetY.
-		slotsY = slots[0].transform.position.y + ((BoxCollider2D)slots[0].GetComponent<BoxCollider2D>()).bounds.size.y / 2f - ((SpriteRenderer)cardsPrefab.GetComponent<SpriteRenderer>()).bounds.size.y / 2f;
+		slotsY = slots[0].transform.position.y + slots[0].GetComponent<BoxCollider2D>().bounds.size.y / 2f - cardsPrefab.GetComponent<SpriteRenderer>().bounds.size.y / 2f;
 		// Restart either deals a new game or restores a saved one, so slotsY must be set before it
 		// runs.
 		Restart();
