@@ -46,18 +46,18 @@ public class HandController : MonoBehaviour {
 	{
 		// This reverses the slot offset, so FROM_SLOT3 (22) returns 2. Any source that is not a
 		// slot returns -1.
-		if((int)cardsFrom >= 20 && (int)cardsFrom <= 26)
+		if(cardsFrom >= CardsFromEnum.FROM_SLOT1 && cardsFrom <= CardsFromEnum.FROM_SLOT7)
 		{
-			return (int)cardsFrom-20;
+			return (int)cardsFrom-(int)CardsFromEnum.FROM_SLOT1;
 		}
 		return -1;
 	}
 
 	public int getFromSaveIdx()
 	{
-		if((int)cardsFrom >= 10 && (int)cardsFrom <= 13)
+		if(cardsFrom >= CardsFromEnum.FROM_SAVE1 && cardsFrom <= CardsFromEnum.FROM_SAVE4)
 		{
-			return (int)cardsFrom-10;
+			return (int)cardsFrom-(int)CardsFromEnum.FROM_SAVE1;
 		}
 		return -1;
 	}
