@@ -44,12 +44,12 @@ public class PlayerData {
       saves = savesCards;
     }
 
-    public void setSlotsCards(List<int>[] savesSlots){
-      slots = savesSlots;
+    public void setSlotsCards(List<int>[] slotsCards){
+      slots = slotsCards;
     }
 
-    public void setSlotsFacesCards(List<bool>[] savesSlotsFaces){
-      slotsFaces = savesSlotsFaces;
+    public void setSlotsFacesCards(List<bool>[] slotsFacesCards){
+      slotsFaces = slotsFacesCards;
     }
 
     public int getScore(){
